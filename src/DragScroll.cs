@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// Forwards drag and end-drag events to ScrollSnapControl, which must be assigned.
+/// </summary>
+public class DragScroll : MonoBehaviour, IDragHandler, IEndDragHandler
+{
+    [SerializeField] public ScrollSnap ScrollSnapControl;
+
+    protected void Awake()
+    {
+    }
+
+    public void OnDrag(PointerEventData data)
+    {
+        ScrollSnapControl.OnDrag(data);
+    }
+
+    public void OnEndDrag(PointerEventData data)
+    {
+        ScrollSnapControl.OnEndDrag(data);
+    }
+}
