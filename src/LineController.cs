@@ -19,6 +19,8 @@ public class LineController : MonoBehaviour {
 
     void Start () {
         lineRen = GetComponent<LineRenderer>();
+        DrawLine();
+        SetMoveEffect();
     }
 
     protected void OnEnable()

@@ -404,7 +404,7 @@ public class MapSelectController : MonoBehaviour
     public void SettingClickButton()
     {
         SoundManager.Instance.PlayNormalClick();
-        newSetting.instance.Show();
+        OptionScript.Instance.Show();
     }
     /// <summary>
     /// Type mode 2 opens endless through the confirm panel. While locked, the tutorial handles the

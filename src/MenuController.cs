@@ -12,7 +12,7 @@ public class MenuController : MonoBehaviour
     public TransitionalObject transitLoading;
 
     public Text LoadingText;
-    public MapScrollController Maps;
+    public MapSelectController Maps;
 
     public UpdatedDialogController UpdatedDialog;
     public OptionScript Options;

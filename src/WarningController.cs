@@ -168,6 +168,6 @@ public class WarningController : MonoBehaviour
 
     public void ResetGame()
     {
-        newSetting.instance.ResetData();
+        MenuController.instance.ClearAllData();
     }
 }
