@@ -66,9 +66,9 @@ public static class MenuScene
         maps.BonusLine = Add<LineRenderer>(maps.DragObject, "BonusLine");
         maps.RectMasks = new[] { panel.AddComponent<RectMask2D>() };
         Fill(maps, maps.DragObject, nameof(maps.levelIcons), nameof(maps.levelBonusIcons));
-        Fill(maps, panel);
         // Each bonus map branches off the campaign icon that unlocks it: maps 2, 4 and 6.
         maps.levelIconUnlockBonus = new[] { maps.levelIcons[1], maps.levelIcons[3], maps.levelIcons[5] };
+        Fill(maps, panel);
         for (int i = 0; i < maps.levelIcons.Length; i++) maps.levelIcons[i].transform.localPosition = new Vector3(300 * i, 100 * (i % 2), 0);
         for (int i = 0; i < maps.levelBonusIcons.Length; i++)
             maps.levelBonusIcons[i].transform.localPosition = maps.levelIconUnlockBonus[i].transform.localPosition + new Vector3(0, -250, 0);
@@ -121,10 +121,14 @@ public static class MenuScene
         gift.textPro = Add<TextMeshProUGUI>(gift.gameObject, "GiftCountdown");
         gift.DiamondPrefab = Child(prefabs, "Diamond");
         Fill(gift, gift.GiftPanel);
+        Hide(gift.BlackBG.gameObject, gift.GoldText.gameObject);
+        Hide(gift.Buttons);
 
 
         var shop = Add<newShop>(canvas);
         shop.ShopPanel = Child(shop.gameObject, "ShopPanel");
+        shop.GoldTab = Child(shop.ShopPanel, "ShopGoldTab");
+        shop.DiamondTab = Child(shop.ShopPanel, "ShopDiamondTab");
         Fill(shop, shop.ShopPanel);
         var confirm = Add<newConfirm>(canvas);
         confirm.ConfirmPanel = Child(confirm.gameObject, "ConfirmPanel");
