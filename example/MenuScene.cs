@@ -219,7 +219,7 @@ public static class MenuScene
     static T Fill<T>(T script, GameObject under = null, params string[] only) where T : Component
     {
         var fields = script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            .Where(f => !f.IsNotSerialized && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null))
+            .Where(f => !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null))
             .Where(f => only.Length == 0 || only.Contains(f.Name));
         foreach (var f in fields)
         {
