@@ -185,7 +185,7 @@ public static class MenuScene
     /// <summary>A copy's name is its prefab's: "LevelRow(Clone)" answers to "LevelRow".</summary>
     public static string NameOf(GameObject go) => go.name.Replace("(Clone)", "");
 
-    /// <summary>The first active object of that name, or its component T.</summary>
+    /// <summary>The k-th active object of that name.</summary>
     public static GameObject Find(string name, int k = 1) => Active().Where(o => NameOf(o) == name).Skip(k - 1).FirstOrDefault();
 
     static void Hide(params GameObject[] objects)

@@ -38,7 +38,7 @@ public static class Program
         if (words.Length < 2) return "Usage: <object>[#k] <Method> [number] | wait <seconds> | quit";
         var name = words[0].Split('#');
         int k = name.Length > 1 && int.TryParse(name[1], out var n) ? n : 1;
-        var target = MenuScene.Active().Where(o => MenuScene.NameOf(o) == name[0]).Skip(k - 1).FirstOrDefault();
+        var target = MenuScene.Find(name[0], k);
         if (target == null) return "No active object '" + words[0] + "'.";
         string argument = words.Length > 2 ? words[2] : "0";
         foreach (var component in target.GetComponents<Component>())

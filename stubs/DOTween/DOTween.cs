@@ -24,7 +24,6 @@ namespace DG.Tweening
         internal TweenCallback onComplete;
         internal bool active = true;
 
-        public bool IsActive() => active;
         public void Kill(bool complete = false)
         {
             if (!active) return;
@@ -80,13 +79,6 @@ namespace DG.Tweening
             return tween;
         }
 
-        public static int Kill(object target, bool complete = false)
-        {
-            var found = tweens.Where(t => t.active && ReferenceEquals(t.target, target)).ToList();
-            foreach (var t in found) t.Kill(complete);
-            return found.Count;
-        }
-
         internal static void Step(float deltaTime)
         {
             foreach (var tween in tweens.ToList()) if (tween.active) tween.Step(deltaTime);
@@ -119,12 +111,6 @@ namespace DG.Tweening
 
         public static Tweener DOScale(this Transform target, float endValue, float duration) => target.DOScale(Vector3.one * endValue, duration);
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
-        {
-            var from = target.localPosition;
-            return DOTween.Add(new Tweener(), t => target.localPosition = Vector3.Lerp(from, endValue, t), duration, target);
-        }
-
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
             float from = target.alpha;
@@ -147,8 +133,6 @@ namespace DG.Tweening
                 target.position = segment <= 0 ? points[i] : Vector3.Lerp(points[i - 1], points[i], (t * total - lengths[i - 1]) / segment);
             }, duration, target);
         }
-
-        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
     }
 
     /// <summary>An animation set up in the editor; here it only records whether it plays.</summary>

@@ -28,7 +28,6 @@ namespace UnityEngine
         public static void Frame(float deltaTime = FrameTime)
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
             var live = Lifecycle.Behaviours().ToList();
@@ -228,7 +227,7 @@ namespace UnityEngine
     /// that referred into the original at the copy's own part.</summary>
     static class Cloner
     {
-        internal static T Clone<T>(T original, Transform parent) where T : Object
+        internal static T Clone<T>(T original) where T : Object
         {
             var map = new Dictionary<Object, Object>();
             var pairs = new List<(Component from, Component to)>();
@@ -237,7 +236,6 @@ namespace UnityEngine
             var copy = Copy(source, map, pairs);
             copy.name = source.name + "(Clone)";
             foreach (var (from, to) in pairs) CopyFields(from, to, map);
-            copy.transform.SetParent(parent, false);
             if (copy.activeInHierarchy) Lifecycle.ActiveChanged(copy, true);
             return (T)map[original];
         }

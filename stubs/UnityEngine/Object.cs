@@ -24,8 +24,7 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !Dead(o);
 
-        public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Clone(original, parent);
+        public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original);
 
         /// <summary>Destroys at once: the object and its components compare equal to null from here on.</summary>
         public static void Destroy(Object obj)
@@ -87,18 +86,6 @@ namespace UnityEngine
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>()
-        {
-            if (!activeInHierarchy) return default;
-            var own = GetComponent<T>();
-            if (own != null) return own;
-            foreach (var child in transform.children)
-            {
-                var found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null) return found;
-            }
-            return default;
-        }
     }
 
     public class Component : Object
@@ -109,7 +96,6 @@ namespace UnityEngine
         public override string name { get => go.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
     }
 
     public class Behaviour : Component
@@ -126,16 +112,13 @@ namespace UnityEngine
                 if (go != null && go.activeInHierarchy && awoken) Lifecycle.Call(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => isEnabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(System.Collections.IEnumerator routine) => Lifecycle.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) => Lifecycle.StopCoroutine(routine);
-        public void StopAllCoroutines() => Lifecycle.StopCoroutines(this);
         public void Invoke(string methodName, float time) => Lifecycle.invokes.Add((this, methodName, Time.time + time));
-        public void CancelInvoke() => Lifecycle.invokes.RemoveAll(i => i.owner == this);
     }
 
     public class ScriptableObject : Object
@@ -151,6 +134,5 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 }
