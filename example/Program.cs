@@ -35,7 +35,13 @@ public static class Program
             Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
             return Screen();
         }
-        if (words.Length < 2) return "Usage: <object>[#k] <Method> [number] | wait <seconds> | quit";
+        if (words[0] == "press" && words.Length > 1 && (words[1] == "ui" || words[1] == "map"))
+        {
+            Input.SetFrameInput(true, words[1] == "ui");
+            Engine.Frame();
+            return Screen();
+        }
+        if (words.Length < 2) return "Usage: <object>[#k] <Method> [number] | wait <seconds> | press ui|map | quit";
         var name = words[0].Split('#');
         int k = name.Length > 1 && int.TryParse(name[1], out var n) ? n : 1;
         var target = MenuScene.Find(name[0], k);

@@ -97,8 +97,7 @@ public class WarningController : MonoBehaviour
     public void ShowThankForWatchAds(int _goldReward)
     {
         HideAllButtons();
-        // The shown amount is fixed text and does not follow _goldReward.
-        ShowWarning("Video Reward", "Thank you for watching Ads!. Here is 250<sprite=4> for you.");
+        ShowWarning("Video Reward", "Thank you for watching Ads!. Here is " + _goldReward + "<sprite=4> for you.");
         isWatchAds = true;
         goldReward = _goldReward;
     }

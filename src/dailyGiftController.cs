@@ -86,9 +86,8 @@ public class dailyGiftController : MonoBehaviour
     {
         if (DataController.Instance()._UserData.isDoubleGold)
         {
-            // goldGift is a field, so with double gold each Show doubles it again: 250, then 500,
-            // then 1000.
-            goldGift *= 2;
+            // Double gold pays twice the 250 gift, on every gift of the run.
+            goldGift = 500;
         }
         BlackBG.TriggerTransition();
 

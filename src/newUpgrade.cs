@@ -480,15 +480,14 @@ public class newUpgrade : MonoBehaviour
             //2dps
             TDTK.UnitTower unitTower = Towerdata._UnitTower;
             float costBuild = unitTower.GetCostShop((j));
-            // Truncates to two decimals. The int cast drops the fraction, so 12.345 becomes 12
-            // after integer division. The stat grid therefore shows whole numbers.
-            costBuild = (int)(costBuild * 100) / 100;
+            // Truncates to two decimals: 12.345 becomes 12.34.
+            costBuild = (int)(costBuild * 100) / 100f;
             float dps = 0;
             float range = unitTower.GetRange((j));
             if((int)unitTower.type == (int)TDTK._TowerType.Gun || unitTower.type == TDTK._TowerType.GatlingTower)
             {
                 dps = unitTower.GetDamageMaxWithLevel((j)) / unitTower.GetCooldown((j));
-                dps = (int)(dps * 100) / 100;
+                dps = (int)(dps * 100) / 100f;
                 btn.GetComponent<newLevelButtonDetail>().SetData2DPS(dps, range, costBuild, 0);
             }
             else if (Towerdata._UnitTower.type == TDTK._TowerType.SlowTower)
@@ -579,10 +578,10 @@ public class newUpgrade : MonoBehaviour
             if (Towerdata._UnitTower.type == TDTK._TowerType.ChannelingTower)
                 dps = unitTower.GetDmgEndless((levelEndless + 1));
             
-            dps = (int)(dps * 100) / 100;
+            dps = (int)(dps * 100) / 100f;
             float range = unitTower.GetRange((3));
             float bCost = unitTower.CostUpgradeEndlessToLevel((levelEndless + 1));
-            bCost = (int)(bCost * 100) / 100;
+            bCost = (int)(bCost * 100) / 100f;
             btn.GetComponent<newLevelButtonDetail>().SetData2DPS(dps, range, bCost, 0);
 
             objectInstaniate.Add(btn);

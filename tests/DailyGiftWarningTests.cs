@@ -99,11 +99,25 @@ public class DailyGiftWarningTests
     }
 
     [Fact]
+    public void DoubleGoldPaysTwiceTheGiftOnEveryGiftAndVideo()
+    {
+        Start("{\"isDoubleGold\":true}");
+        OpenGift();
+        Run("dailyGiftController Show");
+        Engine.Run(6);
+        Assert.Equal(1000, User.GoldCount);
+        Run("dailyGiftController DoubleGoldButtonClick");
+        Assert.Equal(1500, User.GoldCount);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void AdThanksPaysRewardOnFirstCloseOnly()
     {
         Start();
         Run("WarningController ShowThankForWatchAds 100");
         Assert.Equal("Video Reward", Text("TitleWarningText"));
+        Assert.Equal("Thank you for watching Ads!. Here is 100<sprite=4> for you.", Text("ContentWarningText"));
         Assert.Equal(0, User.GoldCount);
         Run("WarningController BackgroundClick");
         Run("WarningController HideWarning");

@@ -104,17 +104,15 @@ public class MapSelectTests
     {
         Open();
         Run("LevelIcon2 OnClick");
-        var touches = touch ? new[] { new Touch() } : new Touch[0];
-        try
+        void Press(bool overUI)
         {
-            Input.SetFrameInput(!touch, true, touches);
-            Engine.Frame();
-            Run("MapDragController StartDrag");
-            Assert.True(Shown("MapInfo"));
-            Input.SetFrameInput(!touch, false, touches);
-            Engine.Frame();
+            if (!touch) Run(overUI ? "press ui" : "press map");
+            else { Input.SetFrameInput(false, overUI, new Touch()); Engine.Frame(); }
         }
-        finally { Input.SetFrameInput(false, false); }
+        Press(true);
+        Run("MapDragController StartDrag");
+        Assert.True(Shown("MapInfo"));
+        Press(false);
         Run("MapDragController StartDrag");
         Assert.False(Shown("MapInfo"));
         Assert.Empty(Engine.Exceptions);

@@ -94,7 +94,7 @@ public class UpgradeTests
     }
 
     [Theory]
-    [InlineData("", 18, 2, "<sprite=2>DPS 33 3.25 70")]
+    [InlineData("", 18, 2, "<sprite=2>DPS 33.33 3.25 70")]
     [InlineData("\"TowerCanBuy\":[6]", 6, 1, "<sprite=3>Slow 20% 2.5 60")]
     [InlineData("", 3, 1, "<sprite=7>Boost  10% 2.5 110")]
     [InlineData("", 21, 2, "<sprite=2>DPS 45 3.25 120")]
