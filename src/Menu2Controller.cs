@@ -17,10 +17,14 @@ public class Menu2Controller : MonoBehaviour
     /// <summary>
     /// Zooms PanelMenu2 in from zero scale while PanelMenu1 doubles in size and fades out, both
     /// over half a second.
+    /// Tweens still running from an earlier click are killed first, here and in BackButton.
     /// </summary>
     public void MapButtonClick()
     {
         Debug.Log("Map Button Click");
+        PanelMenu1.transform.DOKill();
+        PanelMenu1.GetComponent<CanvasGroup>().DOKill();
+        PanelMenu2.transform.DOKill();
         PanelMenu2.SetActive(true);
         PanelMenu2.transform.localScale = Vector3.zero;
         PanelMenu2.transform.DOScale(Vector3.one, 0.5f);
@@ -38,6 +42,9 @@ public class Menu2Controller : MonoBehaviour
     /// </summary>
     public void BackButton()
     {
+        PanelMenu1.transform.DOKill();
+        PanelMenu1.GetComponent<CanvasGroup>().DOKill();
+        PanelMenu2.transform.DOKill();
         PanelMenu1.SetActive(true);
         PanelMenu1.transform.localScale = 2f * Vector3.one;
         PanelMenu1.transform.DOScale(Vector3.one, 0.5f);

@@ -57,7 +57,7 @@ namespace DG.Tweening
 
     public static class DOTween
     {
-        static readonly List<Tween> tweens = new List<Tween>();
+        internal static readonly List<Tween> tweens = new List<Tween>();
 
         public static Tweener To<T>(DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration)
         {
@@ -107,6 +107,12 @@ namespace DG.Tweening
         {
             var from = target.localScale;
             return DOTween.Add(new Tweener(), t => target.localScale = Vector3.Lerp(from, endValue, t), duration, target);
+        }
+
+        /// <summary>Kills the tweens running on the target, where they stand: their OnComplete is not called.</summary>
+        public static void DOKill(this Component target)
+        {
+            foreach (var tween in DOTween.tweens.Where(t => t.target == target)) tween.Kill();
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration) => target.DOScale(Vector3.one * endValue, duration);
