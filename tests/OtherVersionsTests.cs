@@ -89,11 +89,11 @@ public class OtherVersionsTests
         Assert.Equal((true, 1f, 1f), (panel1.activeSelf, panel1.transform.localScale.x, panel1.GetComponent<CanvasGroup>().alpha));
         Assert.False(panel2.gameObject.activeSelf);
         // Back or map again before the half-second zoom ends: the earlier tweens no longer hide the panel.
-        foreach (var command in new[] { "MapButtonClick", "wait 0.2", "BackButton", "wait 0.6" })
-            GameScene.Run(command.StartsWith("wait") ? command : "Menu2Controller " + command);
+        foreach (var command in "Menu2Controller MapButtonClick;wait 0.2;Menu2Controller BackButton;wait 0.6".Split(';'))
+            GameScene.Run(command);
         Assert.Equal((true, 1f, 1f), (panel1.activeSelf, panel1.transform.localScale.x, panel1.GetComponent<CanvasGroup>().alpha));
-        foreach (var command in new[] { "MapButtonClick", "wait 0.6", "BackButton", "wait 0.2", "MapButtonClick", "wait 0.6" })
-            GameScene.Run(command.StartsWith("wait") ? command : "Menu2Controller " + command);
+        foreach (var command in "Menu2Controller MapButtonClick;wait 0.6;Menu2Controller BackButton;wait 0.2;Menu2Controller MapButtonClick;wait 0.6".Split(';'))
+            GameScene.Run(command);
         Assert.Equal((true, 1f), (panel2.gameObject.activeSelf, panel2.localScale.x));
         Assert.Empty(Engine.Exceptions);
     }
