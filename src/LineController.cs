@@ -36,7 +36,7 @@ public class LineController : MonoBehaviour {
         for (int i = 0; i <StarPoints.Length; i++)
         {
             Debug.Log(i);
-            tmpPoints[i] = (StarPoints[i].GetComponent<RectTransform>()).TransformPoint(Vector3.zero);
+            tmpPoints[i] = StarPoints[i].GetComponent<RectTransform>().TransformPoint(Vector3.zero);
             tmpPoints[i].z = 1;
         }
         lineRen.numPositions = tmpPoints.Length;

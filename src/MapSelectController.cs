@@ -201,7 +201,7 @@ public class MapSelectController : MonoBehaviour
             // from earlier runs are left as they were.
             if (LineList.Count <= i)
             {
-                tempLine = Instantiate(BonusLine.gameObject) as GameObject;
+                tempLine = Instantiate(BonusLine.gameObject);
                 LineList.Add(tempLine);
             }
             else

@@ -142,7 +142,7 @@ public class newLevelButtonDetail : MonoBehaviour
                             }
                         }
                     }
-                    AchievementManager.ShopUnlockTurret(prefabID, (level + 1));
+                    AchievementManager.ShopUnlockTurret(prefabID, level + 1);
                     // Rebuilds this screen's rows and ready flags so they reflect the new balance.
                     newUpgrade.instance.ReloadData(true);
                 }
@@ -183,7 +183,7 @@ public class newLevelButtonDetail : MonoBehaviour
                             }
                         }
                     }
-                    AchievementManager.ShopUnlockTurret(prefabID, (level + 1));
+                    AchievementManager.ShopUnlockTurret(prefabID, level + 1);
                     newUpgrade.instance.ReloadData(true);
                 }
                 else

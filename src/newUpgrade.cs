@@ -479,31 +479,31 @@ public class newUpgrade : MonoBehaviour
             }
             //2dps
             TDTK.UnitTower unitTower = Towerdata._UnitTower;
-            float costBuild = unitTower.GetCostShop((j));
+            float costBuild = unitTower.GetCostShop(j);
             // Truncates to two decimals: 12.345 becomes 12.34.
             costBuild = (int)(costBuild * 100) / 100f;
             float dps = 0;
-            float range = unitTower.GetRange((j));
-            if((int)unitTower.type == (int)TDTK._TowerType.Gun || unitTower.type == TDTK._TowerType.GatlingTower)
+            float range = unitTower.GetRange(j);
+            if(unitTower.type == TDTK._TowerType.Gun || unitTower.type == TDTK._TowerType.GatlingTower)
             {
-                dps = unitTower.GetDamageMaxWithLevel((j)) / unitTower.GetCooldown((j));
+                dps = unitTower.GetDamageMaxWithLevel(j) / unitTower.GetCooldown(j);
                 dps = (int)(dps * 100) / 100f;
                 btn.GetComponent<newLevelButtonDetail>().SetData2DPS(dps, range, costBuild, 0);
             }
             else if (Towerdata._UnitTower.type == TDTK._TowerType.SlowTower)
             {
-                dps = unitTower.GetSlowEffect((j)) * 100;
+                dps = unitTower.GetSlowEffect(j) * 100;
                 btn.GetComponent<newLevelButtonDetail>().SetData2DPS(dps, range, costBuild, 1);
             }
             else if (Towerdata._UnitTower.type == TDTK._TowerType.Support)
             {
-                dps = unitTower.GetBuffDamge((j)) * 100;
+                dps = unitTower.GetBuffDamge(j) * 100;
                 btn.GetComponent<newLevelButtonDetail>().SetData2DPS(dps, range, costBuild, 2);
             }
             else if (Towerdata._UnitTower.type == TDTK._TowerType.ChannelingTower)
             {
                 // Channeling towers show endless damage at j + 1 rather than damage over cooldown.
-                dps = Mathf.Round(unitTower.GetDmgEndless((j+1)));
+                dps = Mathf.Round(unitTower.GetDmgEndless(j+1));
                 btn.GetComponent<newLevelButtonDetail>().SetData2DPS(dps, range, costBuild, 0);
             }
             btn.GetComponent<newLevelButtonDetail>().SetData(Towerdata.NameInGame, Towerdata._UnitTower.prefabID, j, LevelIconSprites[j], ButtonStatus, statusText, cost, typeStatus);
@@ -574,13 +574,13 @@ public class newUpgrade : MonoBehaviour
             }
             btn.GetComponent<newLevelButtonDetail>().SetData(Towerdata.NameInGame, Towerdata._UnitTower.prefabID, levelEndless, iconEndless, ButtonStatus, statusText, cost, typeStatus);
             //2dps endless
-            float dps = unitTower.GetDmgEndless((levelEndless + 1)) / unitTower.GetCooldown(3);
+            float dps = unitTower.GetDmgEndless(levelEndless + 1) / unitTower.GetCooldown(3);
             if (Towerdata._UnitTower.type == TDTK._TowerType.ChannelingTower)
-                dps = unitTower.GetDmgEndless((levelEndless + 1));
+                dps = unitTower.GetDmgEndless(levelEndless + 1);
             
             dps = (int)(dps * 100) / 100f;
-            float range = unitTower.GetRange((3));
-            float bCost = unitTower.CostUpgradeEndlessToLevel((levelEndless + 1));
+            float range = unitTower.GetRange(3);
+            float bCost = unitTower.CostUpgradeEndlessToLevel(levelEndless + 1);
             bCost = (int)(bCost * 100) / 100f;
             btn.GetComponent<newLevelButtonDetail>().SetData2DPS(dps, range, bCost, 0);
 
