@@ -84,8 +84,8 @@ public class GoldTabController : MonoBehaviour
 	public void UpdateResource()
 	{
 		var dm = DataController.Instance();
-		var Gold = GoldText.GetComponent<TextStepper>().PlayStepper(Int32.Parse(GoldText.text),dm._UserData.GoldCount,1f);
-		var Diamond = DiamondText.GetComponent<TextStepper>().PlayStepper(Int32.Parse(DiamondText.text),dm._UserData.DiamondCount,1f);
+		GoldText.GetComponent<TextStepper>().PlayStepper(Int32.Parse(GoldText.text),dm._UserData.GoldCount,1f);
+		DiamondText.GetComponent<TextStepper>().PlayStepper(Int32.Parse(DiamondText.text),dm._UserData.DiamondCount,1f);
 		
 		// The star total is the sum of StarPass over unlocked normal and bonus maps, shown against
 		// a fixed 40. For example, 12 plus 3 shows "15/40".
@@ -112,12 +112,12 @@ public class GoldTabController : MonoBehaviour
 	public void UpdateGoldResource()
 	{
 		var dm = DataController.Instance();
-		var Gold = GoldText.GetComponent<TextStepper>().PlayStepper(Int32.Parse(GoldText.text),dm._UserData.GoldCount,1f);
+		GoldText.GetComponent<TextStepper>().PlayStepper(Int32.Parse(GoldText.text),dm._UserData.GoldCount,1f);
 	}
 	
 	public void UpdateDiamondResource()
 	{
 		var dm = DataController.Instance();
-		var Diamond = DiamondText.GetComponent<TextStepper>().PlayStepper(Int32.Parse(DiamondText.text),dm._UserData.DiamondCount,1f);
+		DiamondText.GetComponent<TextStepper>().PlayStepper(Int32.Parse(DiamondText.text),dm._UserData.DiamondCount,1f);
 	}
 }
