@@ -75,7 +75,7 @@ public class LineController : MonoBehaviour {
         var pathlist = listPath.ToArray();
         // Stays false while the trail is moving.
         isCompletePath = false;
-        var abc = trail.transform.DOPath(pathlist, timeRun,PathType.Linear,PathMode.Full3D,10)
+        var pathTween = trail.transform.DOPath(pathlist, timeRun,PathType.Linear,PathMode.Full3D,10)
         .OnComplete(
             delegate
             {
@@ -85,7 +85,7 @@ public class LineController : MonoBehaviour {
                     SetMoveEffect();
                 }
             });
-        abc.SetEase(Ease.Linear);
+        pathTween.SetEase(Ease.Linear);
     }
 
     void Reset(bool initial = false)

@@ -102,14 +102,14 @@ public class newAchievementController : MonoBehaviour
     public void TabButtonClick(int ID)
     {
         EVROVIA.TD.SoundManager.Instance.PlayNormalClick();
-        int _ID = 0;
+        int startIndex = 0;
         // The start index is the sum of earlier tab sizes, e.g. sizes 5 and 3 make tab 2 start at
         // index 8.
         for (int a = 0; a < ID; a++)
         {
-            _ID += numberPerIndex[a];
+            startIndex += numberPerIndex[a];
         }
-        SnapController.JumpToIndex(_ID, ID);
+        SnapController.JumpToIndex(startIndex, ID);
         UpdateCurrentIDTab(ID);
     }
     public void UpdateCurrentIDTab(int ID)

@@ -158,11 +158,11 @@ public class newLevelButtonDetail : MonoBehaviour
             }
             else
             {
-                int cost1 = Mathf.Abs(cost);
+                int gemCost = Mathf.Abs(cost);
                 //Gem
-                if (DataController.Instance()._UserData.DiamondCount >= cost1)
+                if (DataController.Instance()._UserData.DiamondCount >= gemCost)
                 {
-                    DataController.Instance()._UserData.DiamondCount -= cost1;
+                    DataController.Instance()._UserData.DiamondCount -= gemCost;
                     GoldTabController.instance.UpdateResource();
                     if (level == 0)
                     {
@@ -191,8 +191,8 @@ public class newLevelButtonDetail : MonoBehaviour
                     //not enough Diamond
                     Debug.Log("Not Enough Diamond");
 
-                    int GoldRequire =cost1- DataController.Instance()._UserData.DiamondCount;
-                    WarningController.instance.ShowWarningDiamond(GoldRequire);
+                    int DiamondRequire =gemCost- DataController.Instance()._UserData.DiamondCount;
+                    WarningController.instance.ShowWarningDiamond(DiamondRequire);
                 }
             }
             

@@ -162,21 +162,20 @@ public class newUpgrade : MonoBehaviour
 
     /// <summary>
     /// Returns the price of the tower's next level. Negative means gems. 9999999 means nothing can
-    /// be bought: the tower is not in TowerCanBuy or is at its last listed level. The local flag is
-    /// set to true when the tower is found, which is the reverse of its name.
+    /// be bought: the tower is not in TowerCanBuy or is at its last listed level.
     /// </summary>
     int getGoldUpgradeTowerData(TowerMapData data)
     {
-        bool isLock = false;
+        bool canBuy = false;
         for (int ib = 0; ib < _DataController._UserData.TowerCanBuy.Count; ib++)
         {
             if (data._UnitTower.prefabID == _DataController._UserData.TowerCanBuy[ib])
             {
-                isLock = true;
+                canBuy = true;
                 break;
             }
         }
-        if(!isLock)
+        if(!canBuy)
         {
             return 9999999;
         }
