@@ -74,7 +74,7 @@ public class newUpgrade : MonoBehaviour
 
         // InitData needs SnapController initialised before TabButtonClick jumps to an index.
         InitData();
-        //doc: view the upgrade (tab 1)
+        //View the upgrade (tab 1)
         isDefaultShow = true;
         TabButtonClick(0);
         isDefaultShow = true;
