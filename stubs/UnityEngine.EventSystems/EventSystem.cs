@@ -14,7 +14,6 @@ namespace UnityEngine.EventSystems
     {
         public PointerEventData(EventSystem eventSystem) { }
         public Vector2 delta { get; set; }
-        public Vector2 position { get; set; }
     }
 
     public interface IEventSystemHandler { }

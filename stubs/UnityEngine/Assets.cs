@@ -15,10 +15,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public float volume { get; set; } = 1f;
-        public AudioClip clip { get; set; }
         /// <summary>Stand-in record of the last clip this source played.</summary>
         public AudioClip lastPlayed { get; private set; }
-        public void Play() => lastPlayed = clip;
         public void PlayOneShot(AudioClip oneShot) => lastPlayed = oneShot;
     }
 
