@@ -112,7 +112,7 @@ namespace DG.Tweening
         /// <summary>Kills the tweens running on the target, where they stand: their OnComplete is not called.</summary>
         public static void DOKill(this Component target)
         {
-            foreach (var tween in DOTween.tweens.Where(t => t.target == target)) tween.Kill();
+            foreach (var tween in DOTween.tweens.Where(t => ReferenceEquals(t.target, target))) tween.Kill();
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration) => target.DOScale(Vector3.one * endValue, duration);
